@@ -147,7 +147,8 @@ namespace preview
                 if (!File.Exists(IJPrinterDir)) break;
                 Thread.Sleep(100);
             }
-            SetCurrentSize();
+            // The window's bounds can only be read on its own thread.
+            Dispatcher.Invoke(SetCurrentSize);
             System.Environment.Exit(1);
         }
 
