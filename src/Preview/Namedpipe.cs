@@ -38,6 +38,7 @@ namespace Preview
         }
         static void CreateNetNamedPipeClient(string[] arg)
         {
+            ChannelFactory<IRemoteObject> channelFactory = null;
             try
             {
                 // 准备远程端的绑定信息
@@ -47,7 +48,7 @@ namespace Preview
                 EndpointAddress remoteAddress = new EndpointAddress("net.pipe://localhost/" + arg[6]);
 
                 // 通过通道实现远程调用.
-                ChannelFactory<IRemoteObject> channelFactory = new ChannelFactory<IRemoteObject>(WCFbinding, remoteAddress);
+                channelFactory = new ChannelFactory<IRemoteObject>(WCFbinding, remoteAddress);
                 IRemoteObject remoteObject = channelFactory.CreateChannel();
                 // Each call to ShowMessage reaches a new Namedpipe instance because the service is
                 // PerCall, so the received arguments go into the static list and stay queued
@@ -60,6 +61,7 @@ namespace Preview
             {
                 // Any failure to reach the host, such as no running instance with that pipe name,
                 // is recorded here instead of being thrown.
+                if (channelFactory != null) channelFactory.Abort();
                 btest = false;
             }
         }
