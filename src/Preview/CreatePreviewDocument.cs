@@ -375,8 +375,7 @@ namespace Preview
     //イメージファイルをパッケージに追加
     private void AddImageResource(System.IO.Packaging.Package package, bool bFileDelete)
     {
-      int i = 0;
-      i = m_ImageCount;
+      int i = m_ImageCount;
       for (; i < m_resInfo.imginfo.Count; i++)
       {
         System.IO.FileStream sw = new System.IO.FileStream(m_FileNameBase + "." + i.ToString() + ".dat", System.IO.FileMode.Open);
@@ -443,8 +442,7 @@ namespace Preview
     //フォントファイルをパッケージに追加
     private void AddFontResource(System.IO.Packaging.Package package, bool bFileDelete)
     {
-      int i = 0;
-      i = m_FontCount;
+      int i = m_FontCount;
       for (; i < m_resInfo.fontinfo.Count; i++)
       {
         //ファイルのチェック
@@ -491,8 +489,7 @@ namespace Preview
     //ICCプロファイルファイルをパッケージに追加
     private void AddProfileResource(System.IO.Packaging.Package package, bool bFileDelete)
     {
-      int i = 0;
-      i = m_ProfileCount;
+      int i = m_ProfileCount;
       for (; i < m_resInfo.profileinfo.Count; i++)
       {
         System.IO.FileStream sw = new System.IO.FileStream(m_FileNameBase + "." + i.ToString() + ".icc", System.IO.FileMode.Open);
@@ -527,8 +524,7 @@ namespace Preview
     //リソースディクショナリファイルをパッケージに追加
     private void AddDictResource(System.IO.Packaging.Package package, bool bFileDelete)
     {
-      int i = 0;
-      i = m_DictCount;
+      int i = m_DictCount;
       for (; i < m_resInfo.dictinfo.Count; i++)
       {
         System.IO.FileStream sw = new System.IO.FileStream(m_FileNameBase + "." + i.ToString() + ".dct", System.IO.FileMode.Open);
@@ -537,8 +533,8 @@ namespace Preview
         {
           if (package.PartExists(DictUri) == false)
           {
-            System.IO.Packaging.PackagePart profilep = package.CreatePart(DictUri, "application/vnd.ms-package.xps-resourcedictionary+xml");
-            CopyStream(sw, profilep.GetStream());
+            System.IO.Packaging.PackagePart dictp = package.CreatePart(DictUri, "application/vnd.ms-package.xps-resourcedictionary+xml");
+            CopyStream(sw, dictp.GetStream());
           }
         }
         catch
