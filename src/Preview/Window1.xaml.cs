@@ -46,7 +46,7 @@ namespace preview
         private StrRes.LoadDat ResString;
         private string TotalPageNum;
         private string JobName;
-        private string IJPrinterDir;
+        private string FlagFilePath;
         private string Copies;
         private string LocalizeRes;
         private string VersionInfo = "5.20";
@@ -144,7 +144,7 @@ namespace preview
         {
             while (true)
             {
-                if (!File.Exists(IJPrinterDir)) break;
+                if (!File.Exists(FlagFilePath)) break;
                 Thread.Sleep(100);
             }
             // The window's bounds can only be read on its own thread.
@@ -164,18 +164,18 @@ namespace preview
             // Argument order: 1 is the job name, 2 the total page count, 3 the flag file path, 4
             // the copy count, 5 the localized string resource.
             TotalPageNum = arg[2];
-            IJPrinterDir = arg[3];
+            FlagFilePath = arg[3];
             Copies = arg[4];
             LocalizeRes = arg[5];
-            createXPSDoc = new CreateXPSDocument(IJPrinterDir, TotalPageNum);
+            createXPSDoc = new CreateXPSDocument(FlagFilePath, TotalPageNum);
             createXPSDoc.CreateXPS();
             ResString = new StrRes.LoadDat(LocalizeRes);    // Localized String
             LocalizeString();
-            // The monitor starts after IJPrinterDir is set, because it polls that path.
+            // The monitor starts after FlagFilePath is set, because it polls that path.
             MonitorJobCancel.Start();
 
             //Set information
-            PreviewWindow.Status_All.Text = ResString.GetStatTotal().Replace("%4d", TotalPageNum.ToString());
+            PreviewWindow.Status_All.Text = ResString.GetStatTotal().Replace("%4d", TotalPageNum);
             PreviewWindow.Status_Current.Text = ResString.GetStatPage().Replace("%4d", ViewPage.ToString());
             PreviewWindow.Status_Copies.Text = ResString.GetStatCopies().Replace("%4d", Copies);
             PreviewWindow.Title = PreviewWindow.Title + JobName;
@@ -413,7 +413,7 @@ namespace preview
             // untouched.
             if (printflag == true)
             {
-                FileStream file = File.Open(IJPrinterDir, FileMode.OpenOrCreate);
+                FileStream file = File.Open(FlagFilePath, FileMode.OpenOrCreate);
                 UTF8Encoding UTF8encoding = new UTF8Encoding(true);
                 byte[] byteFile1 = UTF8encoding.GetBytes("0");
                 file.Write(byteFile1, 0, byteFile1.Length);
@@ -504,8 +504,8 @@ namespace preview
             // cancels, and Cancel keeps the window open.
             if (!CloseFlag)
             {
-                String JobFlag = ResString.GetTitle() + " - " + JobName;
-                MessageBoxResult result = MessageBox.Show(ResString.GetConfirm(), JobFlag, MessageBoxButton.YesNoCancel);
+                String Caption = ResString.GetTitle() + " - " + JobName;
+                MessageBoxResult result = MessageBox.Show(ResString.GetConfirm(), Caption, MessageBoxButton.YesNoCancel);
                 if (result == MessageBoxResult.Cancel)
                 {
                     e.Cancel = true;
